@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJuegosAPI;
 
 /// <summary>
 /// Holds the platform choice and starts analytics and, on the web build, the portal hookup.

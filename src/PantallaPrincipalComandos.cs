@@ -95,7 +95,7 @@ public class PantallaPrincipalComandos : MonoBehaviour
 
 			// Background alpha: in-game it fades to 0.5 so the paused game shows through,
 			// otherwise to 1; hiding starts from that same value and goes to 0.
-			iTween.ValueTo(gameObject, iTween.Hash("from", mostrar ? 0f : ingame ? 1f : 0.5f, "to", mostrar ? ingame ? 0.5f : 1f : 0f, "time", 0.25f, "delay", mostrar ? 0f : 0.15f, "islocal", true, "ignoretimescale", true, "onupdatetarget", gameObject, "onupdate", "FondoUpdate"));
+			iTween.ValueTo(gameObject, iTween.Hash("from", mostrar ? 0f : ingame ? 0.5f : 1f, "to", mostrar ? ingame ? 0.5f : 1f : 0f, "time", 0.25f, "delay", mostrar ? 0f : 0.15f, "islocal", true, "ignoretimescale", true, "onupdatetarget", gameObject, "onupdate", "FondoUpdate"));
 		}
 	}
 
