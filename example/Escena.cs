@@ -105,14 +105,14 @@ public static class Escena {
 	private static void Pantallas(GameObject interfaz, Camera camara) {
 		GameObject principal = Hijo(interfaz, "Pantalla Principal", typeof(PantallaPrincipal));
 		Hijo(principal, "Logo Motor Speed", 0, 800, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = new Sprite("logo");
-		Boton(principal, "Principal Boton Comandos", -300, -422, "comandos");
-		Boton(principal, "Principal Boton Jugar", 0, -422, "jugar");
-		Boton(principal, "Principal Boton Opciones", 300, -422, "opciones");
+		Boton(principal, "Principal Boton Comandos", -300, -422, "comandos", false);
+		Boton(principal, "Principal Boton Jugar", 0, -422, "jugar", false);
+		Boton(principal, "Principal Boton Opciones", 300, -422, "opciones", false);
 
 		// COMANDOS
 		GameObject comandos = Hijo(interfaz, "Pantalla Principal Comandos", typeof(PantallaPrincipalComandos));
 		Fondo(comandos);
-		Boton(comandos, "Boton Atras", 0, -420, "atras");
+		Boton(comandos, "Boton Atras", 0, -420, "atras", false);
 		GameObject instrucciones = Hijo(comandos, "Instrucciones", 0, 575, typeof(Instrucciones));
 		Instrucciones ins = instrucciones.GetComponent<Instrucciones>();
 		ins.instrucciones1Mobile = new Sprite("instrucciones1 mobile");
@@ -156,8 +156,8 @@ public static class Escena {
 		Fondo(final);
 		GameObject marcadorFinal = Hijo(final, "Marcador", 0, 550, typeof(SpriteRenderer));
 		Hijo(marcadorFinal, "Texto Metros", typeof(TextMesh));
-		Boton(final, "Boton Menu", -150, -450, "menu");
-		Boton(final, "Boton Repetir", 150, -450, "repetir");
+		Boton(final, "Boton Menu", -150, -450, "menu", false);
+		Boton(final, "Boton Repetir", 150, -450, "repetir", false);
 		final.SetActive(false);
 
 		// CONTADOR Y MARCADORES
@@ -209,13 +209,16 @@ public static class Escena {
 		Hijo(pantalla, "Fondo", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = new Sprite(pantalla.name + " fondo");
 	}
 
-	private static void Boton(GameObject padre, string nombre, float x, float y, string sprite) {
+	/// <summary>
+	/// A button that slides by itself gets no hover offset: Boton adds it to the place it had at Awake.
+	/// </summary>
+	private static void Boton(GameObject padre, string nombre, float x, float y, string sprite, bool desplazaEncima = true) {
 		GameObject go = Hijo(padre, nombre, x, y, typeof(SpriteRenderer), typeof(Boton));
 		Boton b = go.GetComponent<Boton>();
 		b.spriteNormal = new Sprite(sprite + " normal");
 		b.spriteOver = new Sprite(sprite + " over");
 		b.efectoOver = true;
-		b.movimientoOver = new Vector2(0, 5);
+		b.movimientoOver = desplazaEncima ? new Vector2(0, 5) : Vector2.zero;
 		b.sonidoOver = true;
 		go.GetComponent<SpriteRenderer>().sprite = b.spriteNormal;
 	}

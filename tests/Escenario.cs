@@ -25,6 +25,8 @@ public abstract class Escenario : IDisposable {
 		General.DEBUG_MODE = false;
 		MiniJuegos.user_id = MiniJuegos.user_token = string.Empty;
 		Logros.tiempoTranscurrido = Logros.tiempoUltimoBote = Logros.tiempoSalto = Logros.tiempoGiro = 0;
+		foreach (string zona in new[] { "_zonaDerecha", "_zonaIzquierda" })
+			typeof(ControlesMoviles).GetField(zona, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		Escena.Carga(web);
 		Engine.Run(1);
 	}
