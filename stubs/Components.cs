@@ -14,7 +14,6 @@ namespace UnityEngine {
 		public readonly Dictionary<string, Vector2> desplazamientos = new Dictionary<string, Vector2>();
 		public Material(string nombre) { name = nombre; }
 		public void SetFloat(string propiedad, float valor) { valores[propiedad] = valor; }
-		public float GetFloat(string propiedad) { float v; return valores.TryGetValue(propiedad, out v) ? v : 0; }
 		public void SetTextureOffset(string propiedad, Vector2 valor) { desplazamientos[propiedad] = valor; }
 	}
 

@@ -184,7 +184,6 @@ namespace UnityEngine {
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
 		public static int frameCount;
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 	}
 
 	public enum KeyCode {

@@ -25,12 +25,6 @@ namespace UnityEngine {
 			if (go == null) throw new NotSupportedException("Instantiate: only GameObjects");
 			return (T)(Object)go.Clona();
 		}
-		public static Object Instantiate(Object original, Vector3 posicion, Quaternion rotacion) {
-			GameObject clon = Instantiate((GameObject)original);
-			clon.transform.position = posicion;
-			clon.transform.rotation = rotacion;
-			return clon;
-		}
 
 		public static bool operator ==(Object a, Object b) {
 			bool an = ReferenceEquals(a, null) || a.destruido, bn = ReferenceEquals(b, null) || b.destruido;
@@ -38,7 +32,6 @@ namespace UnityEngine {
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -90,12 +83,6 @@ namespace UnityEngine {
 			foreach (Component c in componentes) if (c is T) l.Add(c as T);
 			return l.ToArray();
 		}
-		public T[] GetComponentsInChildren<T>() where T : class {
-			List<T> l = new List<T>(GetComponents<T>());
-			foreach (Transform h in transform) l.AddRange(h.gameObject.GetComponentsInChildren<T>());
-			return l.ToArray();
-		}
-		public Component[] Componentes { get { return componentes.ToArray(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -202,7 +189,6 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine(string metodo, object valor = null) {
 			return StartCoroutine((IEnumerator)Engine.Llama(this, metodo, valor, valor != null));
 		}
-		public void StopAllCoroutines() { Engine.corrutinas.RemoveAll(c => c.duena == this); }
 	}
 
 	public class YieldInstruction { }
@@ -236,12 +222,10 @@ namespace UnityEngine {
 				if (gameObject.activeInHierarchy) Engine.Despierta(gameObject);
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
 		internal void AnadeA(Transform p) { _padre = p; p.hijos.Add(this); }
 		internal void DesligaPadre() { if (_padre != null) _padre.hijos.Remove(this); _padre = null; }
 
 		public int childCount { get { return hijos.Count; } }
-		public Transform GetChild(int i) { return hijos[i]; }
 		public IEnumerator GetEnumerator() { return hijos.ToArray().GetEnumerator(); }
 		/// <summary>A direct child by name, or a path "a/b" of children.</summary>
 		public Transform Find(string ruta) {
@@ -279,7 +263,6 @@ namespace UnityEngine {
 			local = Quaternion.Inverse(localRotation) * local;
 			return new Vector3(local.x / localScale.x, local.y / localScale.y, local.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public void LookAt(Vector3 objetivo) {
 			Vector3 d = objetivo - position;
 			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
