@@ -56,6 +56,10 @@ public abstract class Escenario : IDisposable {
 		return Componente<SpriteRenderer>(ruta).sprite.name;
 	}
 
+	protected static AudioSource Pista(string nombre) {
+		return Componente<AudioSource>(Interfaz + "Sonidos/" + nombre);
+	}
+
 	protected static float Y(string ruta) {
 		return Objeto(ruta).transform.position.y;
 	}

@@ -14,10 +14,6 @@ public class InterfazTests : Escenario {
 
 	PersonajeFisicas Fisicas { get { return Componente<PersonajeFisicas>("General/Personaje/Moto/Moto"); } }
 
-	static AudioSource Pista(string nombre) {
-		return Componente<AudioSource>(Interfaz + "Sonidos/" + nombre);
-	}
-
 	void Muere(float voxels) {
 		Marcador.voxels = voxels;
 		Fisicas.onMuere();

@@ -18,7 +18,6 @@ public class JuegoTests : Escenario {
 	static void Angulo(float esperado, float margen = 1f) {
 		Assert.Equal(0, Mathf.DeltaAngle(esperado, Objeto(Moto).transform.localEulerAngles.z), margen);
 	}
-	static AudioSource Audio(string pista) { return Componente<AudioSource>(Interfaz + "Sonidos/" + pista); }
 	static int Eventos(string nombre) { return GA.Events.Count(e => e == nombre); }
 
 	static void Toca(float x, int fotogramas = 1) {
@@ -114,14 +113,14 @@ public class JuegoTests : Escenario {
 		Orden("click " + Barra + "Boton Sonido");
 		Assert.Equal("sonido off", Sprite(Barra + "Boton Sonido"));
 		Assert.Equal(0, PlayerPrefs.GetInt("prefSonido"));
-		Audio("Click").Stop();
+		Pista("Click").Stop();
 		Orden("click " + Barra + "Boton Musica");
-		Assert.False(Audio("Click").isPlaying);
+		Assert.False(Pista("Click").isPlaying);
 		Assert.Equal("musica off", Sprite(Barra + "Boton Musica"));
 		Assert.Equal(0, PlayerPrefs.GetInt("prefMusica"));
-		Assert.False(Audio("OffGame").isPlaying);
+		Assert.False(Pista("OffGame").isPlaying);
 		Orden("click " + Barra + "Boton Musica");
-		Assert.True(Audio("OffGame").isPlaying);
+		Assert.True(Pista("OffGame").isPlaying);
 		Assert.Equal(1, PlayerPrefs.GetInt("prefMusica"));
 	}
 
@@ -174,7 +173,7 @@ public class JuegoTests : Escenario {
 		Assert.False(Preferencias.sonido);
 		Assert.False(Preferencias.musica);
 		Assert.Equal(37, Preferencias.record);
-		Assert.False(Audio("OffGame").isPlaying);
+		Assert.False(Pista("OffGame").isPlaying);
 		AbreOpciones();
 		Assert.Equal("sonido off", Sprite(Barra + "Boton Sonido"));
 		Assert.Equal("musica off", Sprite(Barra + "Boton Musica"));
@@ -254,7 +253,7 @@ public class JuegoTests : Escenario {
 		Orden("encima " + Si);
 		Assert.Equal(sprite, Sprite(Si));
 		Assert.Equal(y, Y(Si));
-		Assert.Equal(web, Audio("Over").isPlaying);
+		Assert.Equal(web, Pista("Over").isPlaying);
 		Orden("fuera " + Si);
 		Assert.Equal("si normal", Sprite(Si));
 		Assert.Equal(750, Y(Si));
