@@ -93,14 +93,15 @@ public static class Comandos {
 	// MUESTRA
 
 	private static void MuestraGeneral() {
-		Console.WriteLine("  timeScale " + Time.timeScale.ToString(ci));
+		Console.WriteLine("  timeScale " + Time.timeScale.ToString(ci) + ", fullScreen " + Screen.fullScreen);
 		foreach (string label in GUI.Labels)
 			Console.WriteLine("  label \"" + label + "\"");
 	}
 
 	private static void Muestra(string ruta) {
 		GameObject go = Objeto(ruta);
-		Console.WriteLine("  activo " + go.activeSelf + ", posicion " + V(go.transform.position));
+		Console.WriteLine("  activo " + go.activeSelf + ", posicion " + V(go.transform.position) + ", giro " + V(go.transform.localEulerAngles)
+			+ ", escala " + V(go.transform.localScale));
 		foreach (Component c in go.GetComponents<Component>()) {
 			if (c is Transform)
 				continue;
