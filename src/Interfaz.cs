@@ -293,7 +293,7 @@ public class Interfaz : MonoBehaviour {
 		escala = 1f;
 		if (Time.timeScale > 0f)
 			Time.timeScale = escala;
-		// The immediate raise starts the slow-motion loop again; CortaSlow stops it.
+		// The immediate raise silences and stops the slow-motion loop at once.
 		Sonidos.BajaVolumen(false, inmediato);
 		personaje.zoom = false;
 	}

@@ -70,10 +70,10 @@ public class Logros : MonoBehaviour
 					GA.API.Design.NewEvent("Logro:Turbo");
 					MiniJuegos.Stat("turboinmunidad", 1);
 					Debug.Log("LOGRO : Turbo");
-					// The time is stored only when Turbo is first awarded, so later boosts are
-					// measured against that moment.
-					tiempoUltimoBote = tiempoTranscurrido;
 				}
+				// The time of each boost that counts as Turbo is stored, so later boosts are
+				// measured against it.
+				tiempoUltimoBote = tiempoTranscurrido;
 			}
 			else if ((tiempoTranscurrido - tiempoUltimoBote) <= 10f)
 			{

@@ -42,7 +42,7 @@ public class MiniJuegos : MonoBehaviour
 			// build it the same way.
 			string h = CalculaSHA1(stat + "YOUR_API_SALT" + valor + user_id + user_token);
 
-			string url = "http://minijuegos.example/api/?g=" + g + "&a=" + a + "&p=" + p + "&h=" + h;
+			string url = "https://minijuegos.example/api/?g=" + g + "&a=" + a + "&p=" + p + "&h=" + h;
 			instancia.StartCoroutine("LlamadaAPI", url);
 			// Logs the request to the page console with the token masked.
 			Application.ExternalCall("console.log", url.Replace(user_token, "***"));

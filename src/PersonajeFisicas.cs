@@ -145,7 +145,7 @@ public class PersonajeFisicas : MonoBehaviour {
 					suelo = false;
 					tiempoFuera += Time.fixedDeltaTime;
 				}
-			} else {
+			} else if(!personajeControles.saltando) {
 				suelo = false;
 				tiempoFuera += Time.fixedDeltaTime;
 			}

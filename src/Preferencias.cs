@@ -25,22 +25,21 @@ public class Preferencias : MonoBehaviour {
     private static bool _logroHyperloop;
 
     /// <summary>
-    /// Each reset below also writes 0 to PlayerPrefs, so stored achievements are overwritten on
-    /// every Awake and never loaded.
+    /// Loads the stored achievement flags, a missing one as not earned.
     /// </summary>
     void Awake() {
-        logroSlow = false;
-        logroCaida = false;
-        logroTurbo = false;
-        logroBiturbo = false;
-        logroPilotoAltura = false;
-        logroRecordMan = false;
-        logroDobleONada = false;
-        logroEnBuscaDelTrono = false;
-        logroAstral = false;
-        logroSideral = false;
-        logroInterestelar = false;
-        logroHyperloop = false;
+        logroSlow = PlayerPrefs.GetInt("prefLogroSlow") == 1;
+        logroCaida = PlayerPrefs.GetInt("prefLogroCaida") == 1;
+        logroTurbo = PlayerPrefs.GetInt("prefLogroTurbo") == 1;
+        logroBiturbo = PlayerPrefs.GetInt("prefLogroBiturbo") == 1;
+        logroPilotoAltura = PlayerPrefs.GetInt("prefLogroPilotoAltura") == 1;
+        logroRecordMan = PlayerPrefs.GetInt("prefLogroRecordMan") == 1;
+        logroDobleONada = PlayerPrefs.GetInt("prefLogroDobleONada") == 1;
+        logroEnBuscaDelTrono = PlayerPrefs.GetInt("prefLogroEnBuscaDelTrono") == 1;
+        logroAstral = PlayerPrefs.GetInt("prefLogroAstral") == 1;
+        logroSideral = PlayerPrefs.GetInt("prefLogroSideral") == 1;
+        logroInterestelar = PlayerPrefs.GetInt("prefLogroInterestelar") == 1;
+        logroHyperloop = PlayerPrefs.GetInt("prefLogroHyperloop") == 1;
 
 
 

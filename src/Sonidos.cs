@@ -84,7 +84,7 @@ public class Sonidos : MonoBehaviour {
         _audioBajado = baja;
         if(inmediato == true) {
             audioInGame.volume = baja ? 0.3f : 1f;
-            if(baja == true) {
+            if(baja == false) {
                 audioSlow.volume = 0f;
                 audioSlow.Stop();
             }
@@ -118,9 +118,8 @@ public class Sonidos : MonoBehaviour {
 
     void FadeIngame(float paso) {
         audioInGame.volume = paso;
-        // Slow-motion volume from in-game volume: at 0.3 it is 0.7/0.7 = 1; at 1 it is 0.7/0 and
-        // diverges.
-        audioSlow.volume = 0.7f/(0.7f-(paso-0.3f));
+        // Slow-motion volume from in-game volume: at 0.3 it is 0.7/0.7 = 1; at 1 it is 0/0.7 = 0.
+        audioSlow.volume = (0.7f-(paso-0.3f))/0.7f;
     }
     void FadeInGameCorta(float paso) {
         audioInGame.volume = paso;

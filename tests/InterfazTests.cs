@@ -178,6 +178,7 @@ public class InterfazTests : Escenario {
 		Fisicas.onMuere();
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Pista("SlowMotion").isPlaying);
+		Assert.Equal(0, Pista("SlowMotion").volume);
 		Engine.Run(0.9f);
 		Assert.Equal(123.5f, Marcador.voxels);
 		Assert.False(Objeto(Final).activeSelf);

@@ -168,8 +168,14 @@ public class JuegoTests : Escenario {
 		Orden("click " + Barra + "Boton Sonido");
 		Orden("click " + Barra + "Boton Musica");
 		Preferencias.record = 37;
+		Orden("mensaje " + Morro + " OnBonus");
 		PlayerPrefs.Path = prefs;
 		Carga();
+		Assert.True(Preferencias.logroTurbo);
+		Orden("mensaje " + Morro + " OnBonus");
+		Orden("mensaje " + Morro + " OnBonus");
+		Assert.Equal(0, Eventos("Logro:Turbo"));
+		Assert.Equal(1, Eventos("Logro:Biturbo"));
 		Assert.False(Preferencias.sonido);
 		Assert.False(Preferencias.musica);
 		Assert.Equal(37, Preferencias.record);
@@ -339,7 +345,7 @@ public class JuegoTests : Escenario {
 		Orden("mensaje " + Morro + " OnBonus");
 		Engine.Frame();
 		string h = Convert.ToHexString(SHA1.HashData(Encoding.ASCII.GetBytes("biturboYOUR_API_SALT1idtoken"))).ToLowerInvariant();
-		string url = "http://minijuegos.example/api/?g=YOUR_GAME_ID&a=stat&p=biturbo|1|id|token&h=" + h;
+		string url = "https://minijuegos.example/api/?g=YOUR_GAME_ID&a=stat&p=biturbo|1|id|token&h=" + h;
 		Assert.Equal(new[] { url }, WWW.Urls);
 		Assert.Equal("console.log(\"" + url.Replace("token", "***") + "\")", Application.ExternalCalls.Last());
 	}

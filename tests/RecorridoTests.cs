@@ -116,6 +116,10 @@ public class RecorridoTests : Escenario {
 		for (int i = 0; i < 4 && PlacaBajo() != null; i++)
 			Object.Destroy(PlacaBajo().gameObject);
 		Assert.Null(PlacaBajo());
+		Orden("pulsa Space");
+		Engine.Run(0.3f);
+		Assert.False(Personaje.cayendo);
+		Orden("suelta Space");
 		Engine.Run(0.3f);
 		Assert.True(Personaje.cayendo);
 	}
